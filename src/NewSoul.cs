@@ -47,6 +47,9 @@ public class NewSoul : MonoBehaviour
         //Pick a secondary tag.
         secondaryTag = tags[Random.Range(0, tags.Length)];
 
+        //Ensure primaryTag and secondaryTag isn't the same.
+        secondaryPrimaryComparisonCheck();
+
         //Find a random cap of filler
         tertiaryCap = Random.Range(spawnCountTertiaryMin, spawnCountTertiaryMax);
 
@@ -55,9 +58,6 @@ public class NewSoul : MonoBehaviour
 
         //Assign secondary tag to worldData
         FindAnyObjectByType<WorldData>().currentSoulSecondaryTag = secondaryTag;
-
-        //Ensure primaryTag and secondaryTag isn't the same.
-        secondaryPrimaryComparisonCheck();
 
         // Runs after the duplicate check, so secondary memories use the redrawn tag.
         spawnPrimaryMemories();
