@@ -5,7 +5,7 @@ public class JudgeSoulCycle : MonoBehaviour
     //cycle between the four choices
     public bool isLeftButton; //if true, subtract, else add.
     /// <summary>
-    /// Starts at 0, matching Judgement.key's default choice of heaven.
+    /// Taken from Judgement.key before each step, so both arrows step from the choice shown.
     /// </summary>
     private int currentIndex = 0; //0 = heaven, 1 = hell. 2 = earth, 3 = delete
 
@@ -17,6 +17,8 @@ public class JudgeSoulCycle : MonoBehaviour
 
     public void TriggerAction()
     {
+        currentIndex = FindAnyObjectByType<Judgement>().key;
+
         //check button input
         if (isLeftButton)
         {
