@@ -238,7 +238,8 @@ namespace UnityEngine
             GameObject copy = new GameObject(name);
             copy.activeSelf = activeSelf;
             copy.transform.parent = parent;
-            copy.transform.localPosition = transform.localPosition;
+            // The copy at the root keeps the original's world position, as in Unity.
+            copy.transform.localPosition = parent == null ? transform.position : transform.localPosition;
             copy.transform.forward = transform.forward;
             foreach (Component component in components)
             {
