@@ -15,17 +15,23 @@ public class Judgement : MonoBehaviour
     public GameObject memoryCanvas;
     WorldData worldData;
     public GameObject pointsText;
+    bool isSoulJudged; // set when a verdict is committed, cleared when that soul is destroyed
 
     //we're gonna run animation relative to the judgement.
     public void TriggerAction()
     {
         //setup
         worldData = FindAnyObjectByType<WorldData>();
-        soulAnimator = FindAnyObjectByType<WorldData>().currentSoul.GetComponent<Animator>();
-
-        //if soul is at 360
-        if (FindAnyObjectByType<WorldData>().isSoulAt360)
+        if (worldData.currentSoul != null)
         {
+            soulAnimator = FindAnyObjectByType<WorldData>().currentSoul.GetComponent<Animator>();
+        }
+
+        //if soul is at 360 and not judged yet
+        if (FindAnyObjectByType<WorldData>().isSoulAt360 && !isSoulJudged)
+        {
+            isSoulJudged = true;
+
             //Make the decision.
             if (key == 0)
             {
@@ -183,6 +189,7 @@ public class Judgement : MonoBehaviour
         // Both position flags are cleared so no station acts on this soul; once it is destroyed,
         // currentSoul compares equal to null and spawnSoul allows a new one.
         FindAnyObjectByType<WorldData>().isSoulAt270 = false;
+        isSoulJudged = false;
 
         //destroy memories
         foreach (Transform _memory in memoryCanvas.transform)
@@ -197,7 +204,7 @@ public class Judgement : MonoBehaviour
         //open elevator doors
         elevator.GetComponent<Animator>().SetBool("Opened", true);
 
-        // Stops every coroutine on this Judgement, including any other killSoul still waiting.
+        // Stops every coroutine on this Judgement; a soul is judged once, so only this killSoul runs.
         StopAllCoroutines();
     }
 }

@@ -6,8 +6,8 @@ public class bringSoulToElevator : MonoBehaviour
 
     public void TriggerAction()
     {
-        //if soul present
-        if (FindAnyObjectByType<WorldData>().currentSoul != null)
+        //if soul present & soul is at 270.
+        if (FindAnyObjectByType<WorldData>().currentSoul != null && FindAnyObjectByType<WorldData>().isSoulAt270)
         {
             //move soul.
             FindAnyObjectByType<WorldData>().currentSoul.GetComponent<Animator>()
@@ -17,6 +17,8 @@ public class bringSoulToElevator : MonoBehaviour
 
             //turn off memories
             memoryCanvas.SetActive(false);
+            // The soul leaves the table too, so the next soul's first table click puts it on.
+            FindAnyObjectByType<bringSoulToTable>().isSoulAtTable = false;
         }
     }
 }

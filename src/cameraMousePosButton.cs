@@ -24,7 +24,7 @@ public class cameraMousePosButton : MonoBehaviour
         try
         {
             // Cleared every frame so text only shows while the cursor is over a station; the catch
-            // lets the raycast run while tooltip is still unset.
+            // here and the checks below let the raycast and clicks run while tooltip is still unset.
             tooltip.text = "";
         }
         catch { }
@@ -37,7 +37,10 @@ public class cameraMousePosButton : MonoBehaviour
             //Camera rotatation.
             if (_raycastHit.collider.gameObject.GetComponent<CameraRotate>() != null)
             {
-                tooltip.text = "> Rotate camera to the nearest side. <";
+                if (tooltip != null)
+                {
+                    tooltip.text = "> Rotate camera to the nearest side. <";
+                }
 
                 // GetKeyDown is true only on the frame the button goes down, so one click fires
                 // one action.
@@ -51,7 +54,10 @@ public class cameraMousePosButton : MonoBehaviour
             //Spawn soul.
             if (_raycastHit.collider.gameObject.GetComponent<spawnSoul>() != null)
             {
-                tooltip.text = "> Spawns a soul in the chamber. <";
+                if (tooltip != null)
+                {
+                    tooltip.text = "> Spawns a soul in the chamber. <";
+                }
 
                 if (Input.GetKeyDown(KeyCode.Mouse0))
                 {
@@ -62,7 +68,10 @@ public class cameraMousePosButton : MonoBehaviour
             //Accept the soul
             if (_raycastHit.collider.gameObject.GetComponent<AcceptSoul>() != null)
             {
-                tooltip.text = "> Brings the soul to examine side. <";
+                if (tooltip != null)
+                {
+                    tooltip.text = "> Brings the soul to examine side. <";
+                }
 
                 if (Input.GetKeyDown(KeyCode.Mouse0))
                 {
@@ -73,7 +82,10 @@ public class cameraMousePosButton : MonoBehaviour
             //Brings the soul to the table
             if (_raycastHit.collider.gameObject.GetComponent<bringSoulToTable>() != null)
             {
-                tooltip.text = "> Puts soul on/off the examine table. <";
+                if (tooltip != null)
+                {
+                    tooltip.text = "> Puts soul on/off the examine table. <";
+                }
 
                 if (Input.GetKeyDown(KeyCode.Mouse0))
                 {
@@ -84,7 +96,10 @@ public class cameraMousePosButton : MonoBehaviour
             //Brings the soul to the elevator
             if (_raycastHit.collider.gameObject.GetComponent<bringSoulToElevator>() != null)
             {
-                tooltip.text = "> Brings soul to the elevator side. <";
+                if (tooltip != null)
+                {
+                    tooltip.text = "> Brings soul to the elevator side. <";
+                }
 
                 if (Input.GetKeyDown(KeyCode.Mouse0))
                 {
@@ -95,7 +110,10 @@ public class cameraMousePosButton : MonoBehaviour
             //Judgement Cycle.
             if (_raycastHit.collider.gameObject.GetComponent<JudgeSoulCycle>() != null)
             {
-                tooltip.text = "> Cycles where the soul should go. <";
+                if (tooltip != null)
+                {
+                    tooltip.text = "> Cycles where the soul should go. <";
+                }
 
                 if (Input.GetKeyDown(KeyCode.Mouse0))
                 {
@@ -106,7 +124,10 @@ public class cameraMousePosButton : MonoBehaviour
             //Judgement.
             if (_raycastHit.collider.gameObject.GetComponent<Judgement>() != null)
             {
-                tooltip.text = "> Commit your chosen judgement. <";
+                if (tooltip != null)
+                {
+                    tooltip.text = "> Commit your chosen judgement. <";
+                }
 
                 if (Input.GetKeyDown(KeyCode.Mouse0))
                 {

@@ -45,6 +45,8 @@ public class GameTests
     {
         Play("hover spawn");
         Assert.Equal("", Tooltip);
+        Do("click spawn");
+        Assert.True(World.currentSoul != null);
 
         Do("start", "hover spawn");
         Assert.True(AnimatorOf("Scene").GetBool("Started"));
@@ -140,7 +142,10 @@ public class GameTests
     [Fact]
     public void ElevatorTakesTheSoulTo360AndHidesItsMemories()
     {
-        Play("start", "click spawn", "click accept", "click table", "click elevator");
+        Play("start", "click spawn", "click elevator");
+        Assert.False(World.isSoulAt360);
+
+        Do("click accept", "click table", "click elevator");
         Assert.True(World.isSoulAt360);
         Assert.False(MemoryCanvas.activeSelf);
         Assert.True(World.currentSoul.GetComponent<Animator>().GetBool("Soul270To360"));
@@ -180,7 +185,8 @@ public class GameTests
     {
         Play("start", "click spawn", "click accept", "click elevator");
         World.currentSoulPrimaryTag = primaryTag;
-        Do(Enumerable.Repeat("click right", key).Append("click judge").ToArray());
+        // The second press, within the 5 seconds, scores nothing more.
+        Do(Enumerable.Repeat("click right", key).Append("click judge").Append("click judge").ToArray());
 
         Assert.Equal(change, World.points);
         Assert.Equal("points: " + change + " | " + message, GameObject.Find("Points").GetComponent<TMP_Text>().text);
@@ -205,8 +211,9 @@ public class GameTests
         Assert.False(World.isSoulAt360);
         Assert.True(door.GetBool("Opened"));
 
-        Do("click spawn");
+        Do("click spawn", "click accept", "click table");
         Assert.True(World.currentSoul != null);
+        Assert.True(MemoryCanvas.activeSelf);
     }
 
     [Fact]
